@@ -1,5 +1,5 @@
-// The example host: does Unity's part for the game's scripts. It builds the game scene in code,
-// drives frames (30 a second) and passes on the button presses that it reads from standard input.
+// The example host: does Unity's part. It builds the game scene in code, drives frames (30 a
+// second) and passes on button presses read from standard input.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -8,22 +8,19 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    /// <summary>Builds the game scene: what the scripts look up by name or hold in fields.</summary>
     public static GameController Build()
     {
         Application.LoadLevel("game");
         GameController game = new GameObject("GameController").AddComponent<GameController>();
-
         GameObject fps = new GameObject("FPSController") { tag = "Player" };
         fps.AddComponent<Collider>();
         fps.AddComponent<Player>().health = 100;
-        PlayerController pc = fps.AddComponent<PlayerController>();
-        pc.score = Label("Score");
-        pc.missionGUI = Label("MissionGUI");
         game.player = fps.transform;
-        game.playerController = pc;
+        game.playerController = fps.AddComponent<PlayerController>();
+        game.playerController.score = Label("Score");
+        game.playerController.missionGUI = Label("MissionGUI");
         game.playerWeapons = fps.AddComponent<WeaponController>();
-        game.playerWeapons.weapons = Enumerable.Repeat(new Weapon { bulletsMag = 30, damage = 50 }, 5).ToArray();
+        game.playerWeapons.weapons = Enumerable.Range(1, 5).Select(i => new Weapon { bulletsMag = 30, damage = 20 * i }).ToArray();
         new GameObject("Shop").AddComponent<Shop>();
 
         GameObject bot = new GameObject("bot", true) { tag = "bot" };
@@ -44,12 +41,11 @@ public static class Program
         game.MissionInfo = Label("MissionInfo");
         game.miss1 = Label("miss1");
         game.miss2 = Label("miss2");
-        game.missions = Enumerable.Range(1, 6).Select(i => Hidden("mission" + i)).ToArray();
-        game.ScreenWin = Hidden("ScreenWin");
-        game.ScreenLose = Hidden("ScreenLose");
-        game.tutor = Hidden("tutor");
-        game.GAME = Hidden("GAME");
-        game.SHOP = Hidden("SHOP");
+        GameObject[] hidden = "mission1 mission2 mission3 mission4 mission5 mission6 ScreenWin ScreenLose tutor GAME SHOP".Split(' ')
+            .Select(name => new GameObject(name)).ToArray();
+        foreach (GameObject g in hidden) g.SetActive(false);
+        game.missions = hidden.Take(6).ToArray();
+        (game.ScreenWin, game.ScreenLose, game.tutor, game.GAME, game.SHOP) = (hidden[6], hidden[7], hidden[8], hidden[9], hidden[10]);
         game.joy1 = new GameObject("joy1").AddComponent<Canvas>().gameObject;
         game.joy2 = new GameObject("joy2").AddComponent<Canvas>().gameObject;
         game.miss = new GameObject("miss");
@@ -58,43 +54,24 @@ public static class Program
 
     static Text Label(string name) => new GameObject(name).AddComponent<Text>();
 
-    static GameObject Hidden(string name)
-    {
-        GameObject g = new GameObject(name);
-        g.SetActive(false);
-        return g;
-    }
-
     static void Main(string[] args)
     {
         if (args.Length > 0) PlayerPrefs.SetInt("LevelCurrent", int.Parse(args[0]));
         GameController game = Load();
-        string line;
-        while ((line = Console.ReadLine()) != null)
+        for (string line; (line = Console.ReadLine()) != null;)
         {
             string[] cmd = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (cmd.Length == 0) continue;
-            WeaponController weapons = game.playerWeapons;
-            if (cmd[0] == "wait")
-            {
-                for (int i = 0; i < float.Parse(cmd[1]) * 30; i++) Engine.Frame(1 / 30f);
-            }
+            if (cmd[0] == "wait") for (int i = 0; i < float.Parse(cmd[1]) * 30; i++) Engine.Frame(1 / 30f);
             else if (cmd[0] == "aim")
             {
-                GameObject near = GameObject.FindGameObjectsWithTag("bot").OrderBy(b => Vector3.Distance(b.transform.position, game.player.position)).FirstOrDefault();
-                if (near != null) weapons.ArtTo(near.transform.position);
+                GameObject near = Bots().OrderBy(b => Vector3.Distance(b.transform.position, game.player.position)).FirstOrDefault();
+                if (near != null) game.playerWeapons.ArtTo(near.transform.position);
             }
-            else
+            else if (!Press(game, cmd))
             {
-                object target = game;
-                MethodInfo m = typeof(GameController).GetMethod(cmd[0]);
-                if (m == null) (target, m) = (weapons, typeof(WeaponController).GetMethod(cmd[0]));
-                if (m == null)
-                {
-                    Console.WriteLine("no such method: " + cmd[0]);
-                    continue;
-                }
-                m.Invoke(target, m.GetParameters().Select((p, i) => Convert.ChangeType(cmd[i + 1], p.ParameterType)).ToArray());
+                Console.WriteLine("no such method: " + cmd[0]);
+                continue;
             }
             if (Application.loadedLevelName == "menu")
             {
@@ -106,6 +83,18 @@ public static class Program
         }
     }
 
+    // A button press: a public method of the GameController, else of the player's WeaponController.
+    static bool Press(GameController game, string[] cmd)
+    {
+        object target = game;
+        MethodInfo m = typeof(GameController).GetMethod(cmd[0]);
+        if (m == null) (target, m) = (game.playerWeapons, typeof(WeaponController).GetMethod(cmd[0]));
+        m?.Invoke(target, m.GetParameters().Select((p, i) => Convert.ChangeType(cmd[i + 1], p.ParameterType)).ToArray());
+        return m != null;
+    }
+
+    static GameObject[] Bots() => GameObject.FindGameObjectsWithTag("bot");
+
     static GameController Load()
     {
         GameController game = Build();
@@ -116,12 +105,11 @@ public static class Program
 
     static void Print(GameController g)
     {
-        WeaponController w = g.playerWeapons;
         PlayerController pc = g.playerController;
-        var panels = new[] { ("shop", g.SHOP), ("tutorial", g.tutor), ("banner", g.miss), ("win", g.ScreenWin), ("lose", g.ScreenLose) };
-        Console.WriteLine($"timeScale {Time.timeScale} | bots {GameObject.FindGameObjectsWithTag("bot").Length} | health {g.player.GetComponent<Player>().health}"
-            + $" | kills {pc.mission_Kills} | money {pc.money} | weapon {w.currentWeaponId}: {w.weapons[w.currentWeaponId].bulletsMag} bullets"
-            + $" | mission \"{g.MissionInfo.text}\" \"{pc.missionGUI.text}\" | showing {string.Join(",", panels.Where(p => p.Item2.activeSelf).Select(p => p.Item1))}"
-            + $" | level {Application.loadedLevelName}");
+        WeaponController w = g.playerWeapons;
+        var shown = new[] { g.SHOP, g.tutor, g.miss, g.ScreenWin, g.ScreenLose }.Where(p => p.activeSelf).Select(p => p.name);
+        Console.WriteLine($"timeScale {Time.timeScale} bots {Bots().Length} health {g.player.GetComponent<Player>().health} kills {pc.mission_Kills}"
+            + $" money {pc.money} weapon {w.currentWeaponId}:{w.weapons[w.currentWeaponId].bulletsMag} | {g.MissionInfo.text} | {pc.missionGUI.text}"
+            + $" | showing {string.Join(",", shown)} | level {Application.loadedLevelName}");
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>The whole ground is walkable: the agent goes straight to its destination at its speed.</summary>
+    // The whole ground is walkable: the agent goes straight to its destination.
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
@@ -26,7 +26,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Nothing is animated here.</summary>
+    // Nothing is animated here.
     public class Animator : Behaviour
     {
         public void Play(string stateName) { }

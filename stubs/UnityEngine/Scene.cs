@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, which can't run here: objects, components and the scene,
-// with one frame step that the host calls. Only what the game's scripts, the host and the tests use.
+// A stand-in for the Unity engine, which can't run here: objects, components, the scene and the
+// frame step that the host calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,8 +12,7 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        /// <summary>Copies a GameObject and its components into the scene; fields that point at the
-        /// original or at its components point at the copy's.</summary>
+        // Fields of the copied components that point at the original or its components point at the copy's.
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject src = (GameObject)original, copy = new GameObject(src.name + "(Clone)") { tag = src.tag };
@@ -57,12 +56,10 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public bool activeSelf => active;
+        public bool activeSelf { get; private set; } = true;
 
-        /// <summary>A prefab is kept out of the scene; Instantiate puts copies of it in.</summary>
         public GameObject(string name, bool prefab = false)
         {
             this.name = name;
@@ -70,13 +67,8 @@ namespace UnityEngine
             if (!prefab) Engine.scene.Add(this);
         }
 
-        public void SetActive(bool value) { active = value; }
-
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components) if (c is T t) return t;
-            return default;
-        }
+        public void SetActive(bool value) { activeSelf = value; }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -104,7 +96,6 @@ namespace UnityEngine
         internal bool started;
         public bool isActiveAndEnabled => enabled && gameObject.activeSelf;
 
-        /// <summary>Calls a message such as Start or Update, found by name as Unity does.</summary>
         internal object Call(string method) => GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             ?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
@@ -138,22 +129,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The scene and the frame step that the host drives in Unity's place.</summary>
     public static class Engine
     {
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
 
-        /// <summary>One frame of the given length: Start once, then Update, on every active and enabled
-        /// behaviour; coroutines whose wait has passed go on.</summary>
+        // Start once, then Update, on every active and enabled behaviour; then coroutines whose wait has passed.
         public static void Frame(float step)
         {
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
-            List<Behaviour> live = new List<Behaviour>();
-            foreach (GameObject g in scene.ToArray())
-                foreach (Component c in g.components)
-                    if (c is Behaviour b && b.isActiveAndEnabled) live.Add(b);
+            Behaviour[] live = scene.ToArray().SelectMany(g => g.components).OfType<Behaviour>().ToArray();
             foreach (Behaviour b in live)
                 if (b.isActiveAndEnabled && !b.started) { b.started = true; b.Call("Start"); }
             foreach (Behaviour b in live)
@@ -168,7 +154,6 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; private set; }
 
-        /// <summary>Empties the scene; the host builds the level that is named.</summary>
         public static void LoadLevel(string name)
         {
             Engine.scene.Clear();

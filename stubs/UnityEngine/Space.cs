@@ -18,7 +18,7 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     }
 
-    /// <summary>Holds its Euler angles in degrees: x pitch, y yaw, z roll.</summary>
+    // Holds its Euler angles in degrees.
     public struct Quaternion
     {
         public Vector3 eulerAngles;
@@ -59,24 +59,20 @@ namespace UnityEngine
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        /// <summary>Both ends included.</summary>
         public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next() / (double)(int.MaxValue - 1));
 
-        /// <summary>The max left out.</summary>
         public static int Range(int min, int max) => rng.Next(min, max);
     }
 
     public static class Time
     {
         public static int frameCount { get; internal set; }
-        /// <summary>The frame's step times timeScale.</summary>
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        /// <summary>Scaled time since the start, for coroutine waits.</summary>
-        internal static float time;
+        internal static float time; // scaled, for coroutine waits
     }
 
-    /// <summary>A sphere around its object's position.</summary>
+    // A sphere.
     public class Collider : Component
     {
         public float radius = 0.5f;
@@ -95,7 +91,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>The nearest collider of the scene that the ray enters; one it starts inside doesn't count.</summary>
+        // The nearest collider that the ray enters; one it starts inside doesn't count.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
