@@ -2,19 +2,20 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job. The scene is the example host's, and the engine stand-in is static: all run in
-// this one class, one after another.
+// One test a job, on the example host's scene. The engine stand-in is static, so all run in this class, in turn.
 public class GameTests
 {
     public GameTests() { Random.InitState(7); }
 
-    static void Wait(float seconds) { for (int i = 0; i < seconds * 30; i++) Engine.Frame(1 / 30f); }
+    // At least one frame.
+    static void Wait(float seconds) { int i = 0; do Engine.Frame(1 / 30f); while (++i < seconds * 30); }
     static GameObject[] Bots() => GameObject.FindGameObjectsWithTag("bot");
+    static Player Hero(GameController g) => g.player.GetComponent<Player>();
 
     static GameController Scene()
     {
         GameController game = Program.Build();
-        Wait(0.01f);
+        Wait(0);
         return game;
     }
 
@@ -37,12 +38,9 @@ public class GameTests
     public void LevelStartsWithItsMissionInTheShop()
     {
         GameController g = Load(2);
-        Assert.Equal("KILL 25 ENEMIES IN 120 SECONDS", g.MissionInfo.text);
-        Assert.Equal(g.MissionInfo.text, g.miss1.text);
-        Assert.Equal(g.MissionInfo.text, g.miss2.text);
-        Assert.True(g.SHOP.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(3, g.playerWeapons.currentWeaponId);
+        string mission = "KILL 25 ENEMIES IN 120 SECONDS";
+        Assert.Equal((mission, mission, mission), (g.MissionInfo.text, g.miss1.text, g.miss2.text));
+        Assert.Equal((true, 0f, 3), (g.SHOP.activeSelf, Time.timeScale, g.playerWeapons.currentWeaponId));
         Wait(5);
         Assert.True(g.miss.activeSelf);
         g.CloseShop();
@@ -59,18 +57,14 @@ public class GameTests
     {
         GameController g = Load(1);
         g.CloseShop();
-        Assert.Equal(30, PlayerPrefs.GetInt("w1"));
-        Assert.False(g.SHOP.activeSelf);
-        Assert.True(g.tutor.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal((30, false, true, 0f), (PlayerPrefs.GetInt("w1"), g.SHOP.activeSelf, g.tutor.activeSelf, Time.timeScale));
         g.CloseShop();
         Assert.False(g.GAME.activeSelf);
         Scene().CloseShop();
         Assert.True(GameObject.Find("tutor").activeSelf);
         g = Scene();
         g.CloseShop();
-        Assert.False(g.tutor.activeSelf);
-        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal((false, 1f), (g.tutor.activeSelf, Time.timeScale));
     }
 
     [Fact]
@@ -95,15 +89,15 @@ public class GameTests
     public void BotsComeAroundThePlayerUpToBotMax()
     {
         GameController g = Play(1);
-        g.player.GetComponent<Player>().health = 100000;
+        Hero(g).health = 100000;
         int frames = 0;
-        while (Bots().Length == 0) { Wait(0.01f); frames++; }
+        for (; Bots().Length == 0; frames++) Wait(0);
         Assert.InRange(frames, 29, 31);
         Assert.Equal(20, Vector3.Distance(g.player.position, Bots()[0].transform.position), 3);
-        for (frames = 0; Bots().Length == 1; frames++) Wait(0.01f);
+        for (frames = 0; Bots().Length == 1; frames++) Wait(0);
         Assert.InRange(frames, 59, 61);
         int most = 0;
-        for (int i = 0; i < 600; i++) { Wait(0.01f); most = System.Math.Max(most, Bots().Length); }
+        for (int i = 0; i < 600; i++, Wait(0)) most = System.Math.Max(most, Bots().Length);
         Assert.Equal(g.botMax, most);
     }
 
@@ -113,12 +107,12 @@ public class GameTests
         GameController g = Play(1);
         Wait(1.1f);
         g.MakeBotArroundPlayer = false;
-        GameObject bot = Bots().Single();
-        float far = Vector3.Distance(bot.transform.position, g.player.position);
+        Transform bot = Bots().Single().transform;
+        float far = Vector3.Distance(bot.position, g.player.position);
         Wait(0.5f);
-        Assert.True(Vector3.Distance(bot.transform.position, g.player.position) < far);
+        Assert.True(Vector3.Distance(bot.position, g.player.position) < far);
         Wait(5);
-        Assert.True(g.player.GetComponent<Player>().health < 100);
+        Assert.True(Hero(g).health < 100);
         g.player.position = new Vector3(50, 0, 0);
         Wait(1.1f);
         Assert.Empty(Bots());
@@ -130,16 +124,15 @@ public class GameTests
     {
         GameController g = Play(2);
         Wait(1.1f);
-        GameObject bot = Bots().Single();
+        Player bot = Bots().Single().GetComponent<Player>();
         WeaponController w = g.playerWeapons;
         w.ArtTo(bot.transform.position);
         w.weapons[3].bulletsMag = 0;
         w.Fire();
-        Assert.Equal(100, bot.GetComponent<Player>().health);
+        Assert.Equal(100, bot.health);
         w.weapons[3].bulletsMag = 2;
         w.Fire();
-        Assert.Equal(20, bot.GetComponent<Player>().health);
-        Assert.Equal(1, g.botNum);
+        Assert.Equal((20, 1), (bot.health, g.botNum));
         w.Fire();
         Assert.Equal((1, 25, 0, 0), (g.playerController.mission_Kills, g.playerController.money, g.botNum, w.weapons[3].bulletsMag));
         Assert.Empty(Bots());
@@ -151,8 +144,7 @@ public class GameTests
         GameController g = Play(1);
         g.playerController.mission_Kills = 10;
         g.playerController.UpdateScore();
-        Assert.True(g.ScreenWin.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal((true, 0f), (g.ScreenWin.activeSelf, Time.timeScale));
         g = Play(2);
         g.playerController.mission_Timer = 1;
         Wait(1.1f);
@@ -161,10 +153,9 @@ public class GameTests
         g.playerController.UpdateScore();
         Assert.False(g.ScreenWin.activeSelf);
         g = Play(10);
-        g.player.GetComponent<Player>().health = 0;
-        Wait(0.1f);
-        Assert.True(g.ScreenLose.activeSelf);
-        Assert.False(g.ScreenWin.activeSelf);
+        Hero(g).health = 0;
+        Wait(0);
+        Assert.Equal((true, false), (g.ScreenLose.activeSelf, g.ScreenWin.activeSelf));
     }
 
     [Fact]
