@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Keeps the player's money and bullets (w1..w5) across scenes.
-/// </summary>
+// Keeps the player's money and bullets (w1..w5) across scenes.
 public class Shop : MonoBehaviour
 {
     public void Open()
@@ -12,12 +10,12 @@ public class Shop : MonoBehaviour
         {
             player.GetComponent<PlayerController>().money = PlayerPrefs.GetInt("money");
         }
-        WeaponController weapons = player.GetComponent<WeaponController>();
+        Weapon[] weapons = player.GetComponent<WeaponController>().weapons;
         for (int i = 0; i < 5; i++)
         {
             if (PlayerPrefs.HasKey("w" + (i + 1)))
             {
-                weapons.weapons[i].bulletsMag = PlayerPrefs.GetInt("w" + (i + 1));
+                weapons[i].bulletsMag = PlayerPrefs.GetInt("w" + (i + 1));
             }
         }
     }
@@ -26,10 +24,10 @@ public class Shop : MonoBehaviour
     {
         GameObject player = GameObject.Find("FPSController");
         PlayerPrefs.SetInt("money", player.GetComponent<PlayerController>().money);
-        WeaponController weapons = player.GetComponent<WeaponController>();
+        Weapon[] weapons = player.GetComponent<WeaponController>().weapons;
         for (int i = 0; i < 5; i++)
         {
-            PlayerPrefs.SetInt("w" + (i + 1), weapons.weapons[i].bulletsMag);
+            PlayerPrefs.SetInt("w" + (i + 1), weapons[i].bulletsMag);
         }
     }
 }
