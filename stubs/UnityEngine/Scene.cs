@@ -139,14 +139,21 @@ namespace UnityEngine
         {
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
-            Behaviour[] live = scene.ToArray().SelectMany(g => g.components).OfType<Behaviour>().ToArray();
-            foreach (Behaviour b in live)
-                if (b.isActiveAndEnabled && !b.started) { b.started = true; b.Call("Start"); }
-            foreach (Behaviour b in live)
+            foreach (Behaviour b in StartNew())
                 if (b.isActiveAndEnabled) b.Call("Update");
             foreach (Routine r in routines.ToArray())
                 if (r.owner.gameObject.activeSelf && Time.time >= r.resumeAt) r.Step();
+            // What this frame made starts before the next input, as in Unity.
+            StartNew();
             Time.frameCount++;
+        }
+
+        static Behaviour[] StartNew()
+        {
+            Behaviour[] live = scene.ToArray().SelectMany(g => g.components).OfType<Behaviour>().ToArray();
+            foreach (Behaviour b in live)
+                if (b.isActiveAndEnabled && !b.started) { b.started = true; b.Call("Start"); }
+            return live;
         }
     }
 
