@@ -193,7 +193,7 @@ public class BotController : MonoBehaviour {
 
         GameObject ragdoll = (GameObject)Instantiate(BotRagDoll, transform.position, Quaternion.Euler(new Vector3(Random.Range(-5f, 5f), 180, Random.Range(-5f, 5f))));
         gameObject.SetActive(false);
-        BotRagDoll.SetActive(true);
+        ragdoll.SetActive(true);
     }
 
 	void DeathAction()

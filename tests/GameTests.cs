@@ -133,7 +133,10 @@ public class GameTests
         w.weapons[3].bulletsMag = 2;
         w.Fire();
         Assert.Equal((20, 1), (bot.health, g.botNum));
+        GameObject ragdoll = bot.GetComponent<BotController>().BotRagDoll;
+        ragdoll.SetActive(false);
         w.Fire();
+        Assert.True(GameObject.Find("BotRagDoll(Clone)") != null && !ragdoll.activeSelf);
         Assert.Equal((1, 25, 0, 0), (g.playerController.mission_Kills, g.playerController.money, g.botNum, w.weapons[3].bulletsMag));
         Assert.Empty(Bots());
     }
