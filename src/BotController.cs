@@ -9,7 +9,7 @@ public class BotController : MonoBehaviour {
 	public int health;
 
 	private Transform player;
-    private Vector3 p_dv;
+    private Vector3 targetOffset;
 	private NavMeshAgent agent;
 	public int state = 0;
 	public WeaponController weapons;
@@ -38,7 +38,7 @@ public class BotController : MonoBehaviour {
         GameObject.Find("GameController").GetComponent<GameController>().botNum++;
 		player = GameObject.Find("FPSController").transform;
 		agent = GetComponent<NavMeshAgent>();
-        p_dv = Vector3.zero;
+        targetOffset = Vector3.zero;
         state = 0;
         weaponIndex = 0;
 
@@ -67,7 +67,7 @@ public class BotController : MonoBehaviour {
 			{
                 if(agent.isOnNavMesh)
                 {
-                    agent.SetDestination(player.position + p_dv);
+                    agent.SetDestination(player.position + targetOffset);
                 }
 				
 			}
@@ -102,7 +102,7 @@ public class BotController : MonoBehaviour {
 			{
 				//move in random way
 				float move = 3f;
-                p_dv = new Vector3(Random.Range(-1f, 1f)*move, 0f, Random.Range(-1f, 1f)*move);
+                targetOffset = new Vector3(Random.Range(-1f, 1f)*move, 0f, Random.Range(-1f, 1f)*move);
 			}
 
 		}

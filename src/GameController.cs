@@ -9,7 +9,7 @@ public class GameController : MonoBehaviour
     public WeaponController playerWeapons;
     public int botMax;
     public int botNum;
-    private float _t;
+    private float botAddTimer;
     public bool MakeBotArroundPlayer;
     public float botAddDelay;
     public float radius;
@@ -42,7 +42,7 @@ public class GameController : MonoBehaviour
         {
             // This uses the inspector value of botAddDelay, because LoadMission only runs
             // afterwards; level delays take effect from the second spawn.
-            _t = botAddDelay;
+            botAddTimer = botAddDelay;
         }
         currentLevel = (PlayerPrefs.HasKey("LevelCurrent")) ? PlayerPrefs.GetInt("LevelCurrent") : 1;
         Debug.LogWarning("Loaded Level: " + currentLevel);
@@ -323,10 +323,10 @@ public class GameController : MonoBehaviour
         {
             // Time.deltaTime is scaled, so while SetPause(false) holds timeScale at 0 the
             // countdown stalls and no bots spawn.
-            _t -= Time.deltaTime;
-            if (_t <= 0)
+            botAddTimer -= Time.deltaTime;
+            if (botAddTimer <= 0)
             {
-                _t = botAddDelay;
+                botAddTimer = botAddDelay;
                 MakeBot();
             }
         }
