@@ -278,8 +278,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void SetPause(bool on)
     {
-        GameObject[] GO = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject obj in GO)
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Player"))
         {
             if (obj.GetComponent<Player>().health > 0)
             {
@@ -287,8 +286,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        GameObject[] GO2 = GameObject.FindGameObjectsWithTag("bot");
-        foreach (GameObject obj in GO2)
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("bot"))
         {
             if (obj.GetComponent<Player>().health > 0)
             {
